@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+[System.Serializable]
+public class GataInfo : ScriptableObject {
+	public List<GameLevelData> gameLevelData;
+}
