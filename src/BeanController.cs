@@ -456,3 +456,17 @@ public class BeanController : MonoBehaviour {
 		return 0;
 	}
 }
+
+public enum BeanAttribute
+{
+	NULL,
+	NORMAL,
+	ICE
+}
+
+public enum BeanState
+{
+	NOLINKED,
+	LINKED,
+	REMOVED
+}

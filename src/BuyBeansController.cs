@@ -238,3 +238,12 @@ public class BuyBeansController : MonoBehaviour {
 	void Update () {
 	}
 }
+
+public enum Skill_Type
+{
+	Type_Bean,
+	Type_Exchange,
+	Type_Chameleon,
+	Type_Bomb,
+	Type_Clear
+}

@@ -104,7 +104,7 @@ public class DialogManager  : MonoBehaviour {
 		names.Add(eDialog.ShareInvite, new DialogResourceInfo("DialogShareInvite", "DialogShareInvite"));
 		names.Add(eDialog.Levellock, new DialogResourceInfo("DialogLevelLock", "DialogLevelLock"));
 		names.Add(eDialog.InputInvite, new DialogResourceInfo("DialogInputInvite", "DialogInputInvite"));
-		names.Add(eDialog.BuyEnery, new DialogResourceInfo("DialogBuyEnery", "DialogBuyEnery"));
+		names.Add(eDialog.BuyEnery, new DialogResourceInfo("DialogBuyEnery", "DialogBuyEnergy"));
 		names.Add(eDialog.FirstBuy, new DialogResourceInfo("DialogFirstBuy", "DialogFirstBuy"));
 		names.Add(eDialog.ToolsBuy, new DialogResourceInfo("DialogToolsBuy", "DialogToolsBuy"));
 		names.Add(eDialog.HappyBuy, new DialogResourceInfo("DialogHappyBuy", "DialogHappyBuy"));

@@ -1,7 +1,7 @@
 /*
  * Turns the arrow toward the pointer while it is pressed or dragged above the arrow. On release
  * above the arrow, it raises the static shootBean event with that point, but only when
- * GameController reports ShootStat.isCanShoot.
+ * GameController reports ShootStat.able.
  */
 using UnityEngine;
 
@@ -36,7 +36,7 @@ public class DragButtonController : MonoBehaviour {
 		if(Camera.main.ScreenToWorldPoint(Input.mousePosition).y < arrowObject.transform.position.y){
 			return;
 		}
-		if(gameController.shootStat == GameController.ShootStat.isCanShoot){
+		if(gameController.shootStat == ShootStat.able){
 				Debug.Log("shootBean  ++++");
 				DragButtonController.shootBean(Camera.main.ScreenToWorldPoint(Input.mousePosition));
 		}

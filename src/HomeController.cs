@@ -192,12 +192,12 @@ public class HomeController : MonoBehaviour {
 	}
 
 	private void CheckMusicState () {
-		if (PlayerPrefsController.Instance.soundEffectState == PlayerPrefsController.State.Off) {
+		if (PlayerPrefsController.Instance.soundEffectState == AudioState.turnOff) {
 			effectSprite.spriteId = effectSprite.GetSpriteIdByName("soundEffectOff");
 		} else {
 			effectSprite.spriteId = effectSprite.GetSpriteIdByName("soundEffectOn");
 		}
-		if (PlayerPrefsController.Instance.bgMusicState == PlayerPrefsController.State.Off) {
+		if (PlayerPrefsController.Instance.bgMusicState == AudioState.turnOff) {
 			bgMusicSprite.spriteId = bgMusicSprite.GetSpriteIdByName("musicOff");
 		} else {
 			bgMusicSprite.spriteId = bgMusicSprite.GetSpriteIdByName("musicOn");

@@ -57,7 +57,7 @@ public class LevelDataController : MonoBehaviour
 		lightObject.GetComponent<tk2dUIItem>().OnClick += UseSkill;
 	}
 
-	private void DisEnable()
+	private void OnDisable()
 	{
 		lightObject.GetComponent<tk2dUIItem>().OnClick -= UseSkill;
 	}

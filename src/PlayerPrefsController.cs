@@ -869,3 +869,26 @@ public class PlayerPrefsController
 
 
 }
+
+public enum BeanSkinType
+{
+    bean,
+    ninja,
+    pirates,
+    hero,
+    monster
+}
+
+public enum AudioState
+{
+    turnOn,
+    turnOff
+}
+
+public enum GiftType
+{
+    coin,
+    chameleon,
+    bomb,
+    clear
+}

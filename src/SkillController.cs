@@ -83,7 +83,7 @@ public class SkillController : MonoBehaviour
 	{
 		// A press with props left while the shooter is not Ready does nothing. Only an empty count
 		// opens the shop, whatever the shooter state.
-		if (gameController.shootStat == GameController.ShootBeanStat.Ready && PlayerPrefsController.Instance.props_exchangeCount > 0) {
+		if (gameController.shootStat == ShootStat.able && PlayerPrefsController.Instance.props_exchangeCount > 0) {
 			EffectMusicController.Instance.Play(change_props_clip);
 			
 			PlayerPrefsController.Instance.UseExchange ();
@@ -102,7 +102,7 @@ public class SkillController : MonoBehaviour
 	
 	void UseSkillChameleon ()
 	{
-		if (gameController.shootStat == GameController.ShootBeanStat.Ready && PlayerPrefsController.Instance.props_chameleonCount > 0) {
+		if (gameController.shootStat == ShootStat.able && PlayerPrefsController.Instance.props_chameleonCount > 0) {
 			EffectMusicController.Instance.Play(change_props_clip);
 			
 			// The refund must run before the bean is replaced, because it reads the tag of the
@@ -124,7 +124,7 @@ public class SkillController : MonoBehaviour
 	
 	void UseSkillBomb ()
 	{
-		if (gameController.shootStat == GameController.ShootBeanStat.Ready && PlayerPrefsController.Instance.props_bombCount > 0) {
+		if (gameController.shootStat == ShootStat.able && PlayerPrefsController.Instance.props_bombCount > 0) {
 			EffectMusicController.Instance.Play(change_props_clip);
 			
 			CheckAlreadySkill ();
@@ -144,7 +144,7 @@ public class SkillController : MonoBehaviour
 	
 	void UseSkillClear ()
 	{
-		if (gameController.shootStat == GameController.ShootBeanStat.Ready && PlayerPrefsController.Instance.props_clearCount > 0) {
+		if (gameController.shootStat == ShootStat.able && PlayerPrefsController.Instance.props_clearCount > 0) {
 			EffectMusicController.Instance.Play(change_props_clip);
 			
 			CheckAlreadySkill ();

@@ -1,0 +1,60 @@
+// Base of the tests: a clean engine, fresh game singletons and the player's builders for each test.
+using System;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
+public abstract class GameTest
+{
+	protected readonly StringBuilder log = new StringBuilder ();
+
+	protected GameTest () : this ("Android")
+	{
+	}
+
+	protected GameTest (string platform)
+	{
+		Engine.Reset ();
+		// The game's singletons and static events outlive a scene, as in one Unity run: start them anew.
+		foreach (Type t in typeof (GameController).Assembly.GetTypes ()) {
+			foreach (FieldInfo f in t.GetFields (BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+				if (!f.IsLiteral && !f.IsInitOnly && (f.FieldType == t || typeof (Delegate).IsAssignableFrom (f.FieldType))) {
+					f.SetValue (null, null);
+				}
+			}
+		}
+		Engine.Log = s => log.AppendLine (s);
+		Player.Setup (platform);
+	}
+
+	// Starts at a scene and runs the commands; returns everything logged and printed.
+	protected string Start (string scene, params string[] commands)
+	{
+		int mark = log.Length;
+		Player.Start (scene);
+		return log.ToString (mark, log.Length - mark) + Do (commands);
+	}
+
+	// Runs player commands; returns what they printed and logged.
+	protected string Do (params string[] commands)
+	{
+		StringBuilder output = new StringBuilder ();
+		foreach (string c in commands) {
+			output.Append (Player.Execute (c));
+		}
+		return output.ToString ();
+	}
+
+	protected static PlayerPrefsController Prefs {
+		get { return PlayerPrefsController.Instance; }
+	}
+
+	protected static T Find<T> (string name) where T : Component
+	{
+		GameObject go = GameObject.Find (name);
+		return go == null ? null : go.GetComponent<T> ();
+	}
+}
