@@ -53,9 +53,10 @@ public static class GameScene
 		Build.Box (drag, 640, 780).isTrigger = true;
 		Build.Add<DragButtonController> (drag).arrowObject = arrow.gameObject;
 
-		// Left, right and top: they reach z -100..100, so beans at z 0 touch them and falling beans (z 190) do not.
-		float[,] walls = { { -100, 480, 200, 1400 }, { 740, 480, 200, 1400 }, { 320, 1000, 1040, 200 } };
-		for (int i = 0; i < 3; i++) {
+		// Left, right, top and below the screen (a missed shot comes back): they reach z -100..100, so beans
+		// at z 0 touch them and falling beans (z 190) do not.
+		float[,] walls = { { -100, 480, 200, 1400 }, { 740, 480, 200, 1400 }, { 320, 1000, 1040, 200 }, { 320, -100, 1040, 200 } };
+		for (int i = 0; i < 4; i++) {
 			GameObject wall = Build.Obj ("Wall", null, walls [i, 0], walls [i, 1]);
 			wall.tag = "wall";
 			Build.Box (wall, walls [i, 2], walls [i, 3], 200);
@@ -72,7 +73,7 @@ public static class GameScene
 
 		BlackHoleController holes = Build.Add<BlackHoleController> (Build.Obj ("BlackHole"));
 		float[] holeX = { 50, 590, 50, 590, 320 };
-		float[] holeY = { 860, 860, 560, 560, 240 };
+		float[] holeY = { 860, 860, 560, 560, 870 };
 		holes.blackholes = new GameObject[5];
 		for (int i = 0; i < 5; i++) {
 			holes.blackholes [i] = Build.Obj ("Hole" + i, holes.transform, holeX [i], holeY [i]);

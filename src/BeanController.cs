@@ -299,7 +299,7 @@ public class BeanController : MonoBehaviour {
 			GameObject tempObj = aroundObjectArray[i];
 			if (tempObj != null) {
 				BeanController tempController = tempObj.GetComponent<BeanController>();
-				if (tempController.beanTag == temp_tag && tempController.beanState == BeanState.NOLINKED) {
+				if (tempController.beanTag == temp_tag && tempController.beanState != BeanState.REMOVED) {
 					tempController.beanState = BeanState.REMOVED;
 					temp_array.Add(tempObj);
 					tempController.JudgeEqual(temp_array, temp_tag);

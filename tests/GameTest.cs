@@ -27,6 +27,8 @@ public abstract class GameTest
 			}
 		}
 		Engine.Log = s => log.AppendLine (s);
+		// No test reaches the internet: the time service is asked through a closed port unless a test serves it.
+		Environment.SetEnvironmentVariable ("http_proxy", "http://127.0.0.1:9");
 		Player.Setup (platform);
 	}
 

@@ -86,18 +86,15 @@ namespace UnityEngine
 		{
 			WWW.BeforeFrame();
 			Time.Advance();
-			if (InputStep != null) {
-				InputStep();
-			}
+			// As in Unity, Start runs before the physics and input of a component's first frame.
+			StartNew();
 			if (PhysicsStep != null) {
 				PhysicsStep(Time.deltaTime);
 			}
-			foreach (Component b in lifecycle.ToArray()) {
-				if (IsRunning(b) && !b.started) {
-					b.started = true;
-					CallLifecycle(b, "Start");
-				}
+			if (InputStep != null) {
+				InputStep();
 			}
+			StartNew();
 			CallAll("Update");
 			RunCoroutines();
 			CallAll("LateUpdate");
@@ -118,6 +115,16 @@ namespace UnityEngine
 			}
 			if (EndFrameStep != null) {
 				EndFrameStep();
+			}
+		}
+
+		static void StartNew()
+		{
+			foreach (Component b in lifecycle.ToArray()) {
+				if (IsRunning(b) && !b.started) {
+					b.started = true;
+					CallLifecycle(b, "Start");
+				}
 			}
 		}
 
