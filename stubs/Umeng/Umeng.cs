@@ -6,8 +6,8 @@ namespace Umeng
 {
 	public class Analytics
 	{
-		public static string AppKey { get; set; }
-		public static string ChannelId { get; set; }
+		public static string AppKey { get; }
+		public static string ChannelId { get; }
 
 		public static void onResume(string appKey, string channelId)
 		{

@@ -239,16 +239,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) {
-				if (c.GetType().Name == type) {
-					return c;
-				}
-			}
-			return null;
-		}
-
 		public T[] GetComponents<T>() where T : Component
 		{
 			List<T> list = new List<T>();
@@ -319,7 +309,6 @@ namespace UnityEngine
 
 		public string tag {
 			get { return owner.tag; }
-			set { owner.tag = value; }
 		}
 
 		public T GetComponent<T>() where T : Component
@@ -327,48 +316,16 @@ namespace UnityEngine
 			return owner.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
-
-		public Component GetComponent(string type)
-		{
-			return owner.GetComponent(type);
-		}
-
 		public T[] GetComponents<T>() where T : Component
 		{
 			return owner.GetComponents<T>();
 		}
 
-		public void SendMessage(string methodName)
-		{
-			owner.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			owner.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			owner.SendMessage(methodName, options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			owner.SendMessage(methodName, value, options);
-		}
-
 		public Renderer renderer { get { return owner.renderer; } }
-		public Collider collider { get { return owner.collider; } }
 		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 		public Camera camera { get { return owner.camera; } }
 		public AudioSource audio { get { return owner.audio; } }
 		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
-		public Animation animation { get { return owner.animation; } }
 	}
 
 	public class Behaviour : Component
@@ -407,11 +364,6 @@ namespace UnityEngine
 		{
 			Engine.StopRoutines(this, methodName);
 		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopRoutines(this, null);
-		}
 	}
 
 	public class Transform : Component
@@ -449,16 +401,6 @@ namespace UnityEngine
 		public Quaternion rotation {
 			get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
 			set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
-		}
-
-		public Vector3 eulerAngles {
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles {
-			get { return localRot.eulerAngles; }
-			set { localRot = Quaternion.Euler(value); }
 		}
 
 		public Vector3 lossyScale {
@@ -630,11 +572,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute
 	{
-		public readonly string menuItem;
-
 		public ContextMenu(string itemName)
 		{
-			menuItem = itemName;
 		}
 	}
 

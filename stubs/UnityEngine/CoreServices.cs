@@ -19,7 +19,6 @@ namespace UnityEngine
 	{
 		const double Frame = 1.0 / 60.0;
 		internal static double now;
-		static double unscaled;
 		static float delta;
 		static float scale = 1f;
 		static int frames;
@@ -38,10 +37,6 @@ namespace UnityEngine
 			set { scale = value; }
 		}
 
-		public static float realtimeSinceStartup {
-			get { return (float)unscaled; }
-		}
-
 		public static int frameCount {
 			get { return frames; }
 		}
@@ -51,14 +46,12 @@ namespace UnityEngine
 			double d = Frame * scale;
 			now += d;
 			delta = (float)d;
-			unscaled += Frame;
 			frames++;
 		}
 
 		internal static void Reset()
 		{
 			now = 0;
-			unscaled = 0;
 			delta = 0;
 			scale = 1f;
 			frames = 0;
@@ -70,11 +63,6 @@ namespace UnityEngine
 		public static void Log(object message)
 		{
 			Engine.Log(Text(message));
-		}
-
-		public static void LogWarning(object message)
-		{
-			Engine.Log("Warning: " + Text(message));
 		}
 
 		public static void LogError(object message)
@@ -124,12 +112,11 @@ namespace UnityEngine
 		}
 	}
 
-	// Values live in memory; Load/Save/SaveTo keep them in a text file, one "type<TAB>key<TAB>value" a line,
+	// Values live in memory; Load/SaveTo keep them in a text file, one "type<TAB>key<TAB>value" a line,
 	// with backslash, tab, newline and carriage return escaped.
 	public static class PlayerPrefs
 	{
 		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
-		static string file;
 
 		public static int GetInt(string key)
 		{
@@ -173,19 +160,6 @@ namespace UnityEngine
 			values.Remove(key);
 		}
 
-		public static void DeleteAll()
-		{
-			values.Clear();
-		}
-
-		// Writes to the file last loaded, if any.
-		public static void Save()
-		{
-			if (file != null) {
-				SaveTo(file);
-			}
-		}
-
 		public static void SaveTo(string path)
 		{
 			StringBuilder sb = new StringBuilder();
@@ -200,7 +174,6 @@ namespace UnityEngine
 		public static void Load(string path)
 		{
 			values.Clear();
-			file = path;
 			if (!File.Exists(path)) {
 				return;
 			}
@@ -221,7 +194,6 @@ namespace UnityEngine
 		internal static void Clear()
 		{
 			values.Clear();
-			file = null;
 		}
 
 		static string Escape(string s)

@@ -133,10 +133,6 @@ namespace UnityEngine {
 			return true;
 		}
 
-		public void Stop () {
-			playing = false;
-		}
-
 		void Update () {
 			if (!playing) {
 				return;
@@ -171,17 +167,9 @@ namespace UnityEngine {
 			startTime = Time.time;
 		}
 
-		public void Stop () {
-			playing = false;
-		}
-
 		// This system only: the builders give particle systems no child systems.
 		public bool IsAlive (bool withChildren = true) {
 			return playing && Time.time - startTime < duration;
-		}
-
-		public bool isPlaying {
-			get { return IsAlive (); }
 		}
 	}
 
@@ -223,7 +211,6 @@ namespace UnityEngine {
 		};
 		static readonly List<WWW> inFlight = new List<WWW> ();
 
-		public readonly string url;
 		readonly Task<Result> task;
 		Result result;
 		int doneFrame = -1;
@@ -234,7 +221,6 @@ namespace UnityEngine {
 		}
 
 		public WWW (string url) {
-			this.url = url;
 			task = Fetch (url);
 			inFlight.Add (this);
 		}
@@ -265,10 +251,6 @@ namespace UnityEngine {
 
 		public string error {
 			get { return isDone ? result.error : null; }
-		}
-
-		public byte[] bytes {
-			get { return isDone ? result.bytes : new byte[0]; }
 		}
 
 		public string text {

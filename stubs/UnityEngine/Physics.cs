@@ -37,11 +37,6 @@ namespace UnityEngine
 		public PhysicMaterial ()
 		{
 		}
-
-		public PhysicMaterial (string name)
-		{
-			this.name = name;
-		}
 	}
 
 	public class Rigidbody : Component
@@ -126,9 +121,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject { get; internal set; }
-		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get; internal set; }
-		public Transform transform { get; internal set; }
 	}
 
 	public static class Physics
@@ -191,13 +183,6 @@ namespace UnityEngine
 			Engine.EndFrameStep += Input.EndFrame;
 			Engine.ResetHooks -= Forget;
 			Engine.ResetHooks += Forget;
-		}
-
-		// registers the hooks and forgets contacts and input state
-		public static void Install ()
-		{
-			Hook ();
-			Forget ();
 		}
 
 		static void Forget ()
@@ -499,10 +484,7 @@ namespace UnityEngine
 			if (method == "OnCollisionEnter") {
 				Collision c = new Collision ();
 				Rigidbody orb = otherShape != null && otherShape.body != null ? otherShape.body.rb : null;
-				c.collider = other;
-				c.rigidbody = orb;
 				c.gameObject = orb != null ? orb.gameObject : other.gameObject;
-				c.transform = c.gameObject.transform;
 				arg = c;
 			}
 			GameObject own = col.gameObject;

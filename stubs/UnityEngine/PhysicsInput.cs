@@ -31,7 +31,7 @@ namespace UnityEngine
 		static readonly List<KeyCode> pendingKeys = new List<KeyCode> ();
 		static readonly List<KeyCode> keysDown = new List<KeyCode> ();
 		static Vector3 position;
-		static bool down, up, held;
+		static bool down, held;
 		static GameObject target;
 
 		static Input ()
@@ -46,16 +46,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown (int button)
 		{
 			return button == 0 && down;
-		}
-
-		public static bool GetMouseButtonUp (int button)
-		{
-			return button == 0 && up;
-		}
-
-		public static bool GetMouseButton (int button)
-		{
-			return button == 0 && held;
 		}
 
 		public static bool GetKeyDown (KeyCode key)
@@ -79,14 +69,14 @@ namespace UnityEngine
 			pendingMouse.Clear ();
 			pendingKeys.Clear ();
 			keysDown.Clear ();
-			down = up = held = false;
+			down = held = false;
 			target = null;
 		}
 
 		// Engine.EndFrameStep: the per-frame flags last one frame
 		internal static void EndFrame ()
 		{
-			down = up = false;
+			down = false;
 			keysDown.Clear ();
 		}
 
@@ -110,7 +100,6 @@ namespace UnityEngine
 						Send ("OnMouseDrag");
 					}
 				} else {
-					up = true;
 					held = false;
 					Send ("OnMouseUp");
 					target = null;

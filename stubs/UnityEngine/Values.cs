@@ -14,34 +14,15 @@ namespace UnityEngine {
 			this.y = y;
 		}
 
-		public static Vector2 zero { get { return new Vector2 (0, 0); } }
-		public static Vector2 one { get { return new Vector2 (1, 1); } }
-
-		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return (float)Math.Sqrt (x * x + y * y); } }
-
-		public Vector2 normalized {
-			get {
-				float m = magnitude;
-				return m > 1e-5f ? this / m : zero;
-			}
-		}
 
 		public static float Distance (Vector2 a, Vector2 b) {
 			return (a - b).magnitude;
 		}
 
-		public static Vector2 operator + (Vector2 a, Vector2 b) { return new Vector2 (a.x + b.x, a.y + b.y); }
 		public static Vector2 operator - (Vector2 a, Vector2 b) { return new Vector2 (a.x - b.x, a.y - b.y); }
-		public static Vector2 operator - (Vector2 a) { return new Vector2 (-a.x, -a.y); }
-		public static Vector2 operator * (Vector2 a, float d) { return new Vector2 (a.x * d, a.y * d); }
-		public static Vector2 operator * (float d, Vector2 a) { return new Vector2 (a.x * d, a.y * d); }
-		public static Vector2 operator / (Vector2 a, float d) { return new Vector2 (a.x / d, a.y / d); }
-		public static bool operator == (Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
-		public static bool operator != (Vector2 a, Vector2 b) { return !(a == b); }
 
 		public static implicit operator Vector2 (Vector3 v) { return new Vector2 (v.x, v.y); }
-		public static implicit operator Vector3 (Vector2 v) { return new Vector3 (v.x, v.y, 0); }
 
 		public override bool Equals (object other) {
 			return other is Vector2 && x == ((Vector2)other).x && y == ((Vector2)other).y;
@@ -67,20 +48,12 @@ namespace UnityEngine {
 			this.z = z;
 		}
 
-		public Vector3 (float x, float y) {
-			this.x = x;
-			this.y = y;
-			this.z = 0;
-		}
-
 		public static Vector3 zero { get { return new Vector3 (0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3 (1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3 (0, 1, 0); } }
 		public static Vector3 down { get { return new Vector3 (0, -1, 0); } }
-		public static Vector3 left { get { return new Vector3 (-1, 0, 0); } }
 		public static Vector3 right { get { return new Vector3 (1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3 (0, 0, 1); } }
-		public static Vector3 back { get { return new Vector3 (0, 0, -1); } }
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt (x * x + y * y + z * z); } }
@@ -108,26 +81,13 @@ namespace UnityEngine {
 			return new Vector3 (a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 
-		// The angle in degrees between two directions (0..180).
-		public static float Angle (Vector3 from, Vector3 to) {
-			float d = Mathf.Clamp (Dot (from.normalized, to.normalized), -1f, 1f);
-			return (float)Math.Acos (d) * Mathf.Rad2Deg;
-		}
-
-		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) {
-			t = Mathf.Clamp01 (t);
-			return new Vector3 (a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-
 		public static Vector3 Scale (Vector3 a, Vector3 b) {
 			return new Vector3 (a.x * b.x, a.y * b.y, a.z * b.z);
 		}
 
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator - (Vector3 a) { return new Vector3 (-a.x, -a.y, -a.z); }
 		public static Vector3 operator * (Vector3 a, float d) { return new Vector3 (a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator * (float d, Vector3 a) { return new Vector3 (a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator / (Vector3 a, float d) { return new Vector3 (a.x / d, a.y / d, a.z / d); }
 		public static bool operator == (Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
 		public static bool operator != (Vector3 a, Vector3 b) { return !(a == b); }
@@ -202,9 +162,6 @@ namespace UnityEngine {
 				}
 				return new Vector3 (Degrees360 (ex), Degrees360 (ey), Degrees360 (ez));
 			}
-			set {
-				this = Euler (value);
-			}
 		}
 
 		static float Degrees360 (float radians) {
@@ -247,11 +204,7 @@ namespace UnityEngine {
 			this.a = a;
 		}
 
-		public Color (float r, float g, float b) : this (r, g, b, 1f) {
-		}
-
 		public static Color white { get { return new Color (1, 1, 1, 1); } }
-		public static Color black { get { return new Color (0, 0, 0, 1); } }
 		public static Color red { get { return new Color (1, 0, 0, 1); } }
 		public static Color green { get { return new Color (0, 1, 0, 1); } }
 		public static Color blue { get { return new Color (0, 0, 1, 1); } }
@@ -259,8 +212,6 @@ namespace UnityEngine {
 		public static Color cyan { get { return new Color (0, 1, 1, 1); } }
 		public static Color magenta { get { return new Color (1, 0, 1, 1); } }
 		public static Color gray { get { return new Color (0.5f, 0.5f, 0.5f, 1); } }
-		public static Color grey { get { return gray; } }
-		public static Color clear { get { return new Color (0, 0, 0, 0); } }
 
 		public static Color Lerp (Color a, Color b, float t) {
 			t = Mathf.Clamp01 (t);
@@ -269,8 +220,6 @@ namespace UnityEngine {
 
 		public static Color operator + (Color a, Color b) { return new Color (a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
 		public static Color operator - (Color a, Color b) { return new Color (a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
-		public static Color operator * (Color a, float d) { return new Color (a.r * d, a.g * d, a.b * d, a.a * d); }
-		public static Color operator * (float d, Color a) { return a * d; }
 		public static bool operator == (Color a, Color b) {
 			return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a;
 		}
@@ -319,11 +268,7 @@ namespace UnityEngine {
 
 		public Vector3 size {
 			get { return extents * 2f; }
-			set { extents = value * 0.5f; }
 		}
-
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
 
 		public override string ToString () {
 			return "Center: " + center + ", Extents: " + extents;
@@ -336,17 +281,8 @@ namespace UnityEngine {
 		public const float Rad2Deg = (float)(180.0 / Math.PI);
 
 		public static float Abs (float f) { return Math.Abs (f); }
-		public static int Abs (int i) { return Math.Abs (i); }
-		public static float Min (float a, float b) { return a < b ? a : b; }
-		public static int Min (int a, int b) { return a < b ? a : b; }
-		public static float Max (float a, float b) { return a > b ? a : b; }
-		public static int Max (int a, int b) { return a > b ? a : b; }
 
 		public static float Clamp (float value, float min, float max) {
-			return value < min ? min : (value > max ? max : value);
-		}
-
-		public static int Clamp (int value, int min, int max) {
 			return value < min ? min : (value > max ? max : value);
 		}
 
@@ -354,27 +290,12 @@ namespace UnityEngine {
 			return Clamp (value, 0f, 1f);
 		}
 
-		public static float Lerp (float a, float b, float t) {
-			return a + (b - a) * Clamp01 (t);
-		}
-
 		public static float Sqrt (float f) { return (float)Math.Sqrt (f); }
-		public static float Sin (float f) { return (float)Math.Sin (f); }
-		public static float Cos (float f) { return (float)Math.Cos (f); }
 		public static float Atan (float f) { return (float)Math.Atan (f); }
-		public static float Atan2 (float y, float x) { return (float)Math.Atan2 (y, x); }
 		public static float Pow (float f, float p) { return (float)Math.Pow (f, p); }
-		public static float Sign (float f) { return f >= 0f ? 1f : -1f; }
 
 		// Halves round to even, as in Unity.
 		public static float Round (float f) { return (float)Math.Round (f); }
-		public static int RoundToInt (float f) { return (int)Math.Round (f); }
-		public static int FloorToInt (float f) { return (int)Math.Floor (f); }
-		public static int CeilToInt (float f) { return (int)Math.Ceiling (f); }
-
-		public static bool Approximately (float a, float b) {
-			return Math.Abs (a - b) < 1e-6f * Math.Max (1f, Math.Max (Math.Abs (a), Math.Abs (b)));
-		}
 	}
 
 	// Random numbers from one System.Random; setting seed restarts it, so a seeded run repeats.
