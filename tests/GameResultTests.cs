@@ -29,11 +29,6 @@ public class GameResultTests : GameTest
 		return Do ("mouse down " + x + " " + y, "mouse up " + x + " " + y, "wait 1");
 	}
 
-	static string TextOf (string path)
-	{
-		return Find<tk2dTextMesh> (path).text;
-	}
-
 	static List<GameObject> All (string name)
 	{
 		List<GameObject> found = new List<GameObject> ();
@@ -43,16 +38,6 @@ public class GameResultTests : GameTest
 			}
 		}
 		return found;
-	}
-
-	static GameObject BeanAt (GameController game, float x, float y)
-	{
-		foreach (GameObject bean in game.beansArray) {
-			if (Vector2.Distance (bean.transform.position, new Vector2 (x, y)) < 1) {
-				return bean;
-			}
-		}
-		return null;
 	}
 
 	// No few shots empty a big cluster: the king's six neighbours go through the game's own CreateClear
@@ -98,7 +83,7 @@ public class GameResultTests : GameTest
 		LevelDataController data = Find<LevelDataController> ("LevelData");
 		Assert.Contains ("ArrowSprite 320 120 arrow color 0,1,0,1", Do ("show"));
 		// Two joined bluish beans on the right: a chameleon hitting the lower one turns bluish and makes three.
-		GameObject lower = BeanAt (game, 363.3f, 535), upper = BeanAt (game, 363.3f, 585);
+		GameObject lower = BeanAt (363.3f, 535), upper = BeanAt (363.3f, 585);
 		string flying = Do ("click ChameleonButton", "mouse down 400 520", "mouse up 400 520", "wait 0.1", "show");
 		Assert.DoesNotContain ("ArrowSprite ", flying);
 		Assert.DoesNotContain ("Dot0", flying);
@@ -130,8 +115,8 @@ public class GameResultTests : GameTest
 		Assert.Equal (2, Prefs.props_bombGrade);
 		GameController game = Play (61, 16);
 		// The bottom of the cluster: a stone with ice above it and two beans beside it.
-		GameObject stone = BeanAt (game, 320, 360), ice = BeanAt (game, 320, 410);
-		GameObject left = BeanAt (game, 276.7f, 385), right = BeanAt (game, 363.3f, 385);
+		GameObject stone = BeanAt (320, 360), ice = BeanAt (320, 410);
+		GameObject left = BeanAt (276.7f, 385), right = BeanAt (363.3f, 385);
 		Assert.Equal (10, stone.GetComponent<BeanController> ().beanTag);
 		Assert.Equal (BeanAttribute.ICE, ice.GetComponent<BeanController> ().beanAttribute);
 		int count = game.beansArray.Count;

@@ -22,16 +22,6 @@ public class GameSceneTests : GameTest
 		return new string[] { "mouse down " + x + " " + y, "mouse up " + x + " " + y, "wait 0.5" };
 	}
 
-	static GameObject BeanAt (float x, float y)
-	{
-		foreach (GameObject b in Game.beansArray) {
-			if (Vector2.Distance (b.transform.position, new Vector2 (x, y)) < 1) {
-				return b;
-			}
-		}
-		return null;
-	}
-
 	static int Count (IEnumerable objects, System.Predicate<BeanController> match)
 	{
 		int n = 0;
@@ -87,15 +77,6 @@ public class GameSceneTests : GameTest
 		Assert.Equal (2, Count (Game.beansArray, c => c.beanTag == 10 && c.GetComponent<tk2dSprite> ().CurrentSpriteName == "bean_stone"));
 		Assert.Equal (2, Count (Game.beansArray, c => c.beanAttribute == BeanAttribute.ICE && c.beanIceObject.activeSelf && c.beanTag <= 6));
 		Assert.Equal (2, CountOf (screen, "/Ice "));
-	}
-
-	static int CountOf (string text, string part)
-	{
-		int n = 0;
-		for (int i = text.IndexOf (part); i >= 0; i = text.IndexOf (part, i + 1)) {
-			n++;
-		}
-		return n;
 	}
 
 	[Fact]

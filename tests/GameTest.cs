@@ -59,4 +59,29 @@ public abstract class GameTest
 		GameObject go = GameObject.Find (name);
 		return go == null ? null : go.GetComponent<T> ();
 	}
+
+	protected static string TextOf (string path)
+	{
+		return Find<tk2dTextMesh> (path).text;
+	}
+
+	protected static int CountOf (string text, string part)
+	{
+		int n = 0;
+		for (int i = text.IndexOf (part); i >= 0; i = text.IndexOf (part, i + 1)) {
+			n++;
+		}
+		return n;
+	}
+
+	// The cluster's bean at x, y (within BeanController's 1-unit distance).
+	protected static GameObject BeanAt (float x, float y)
+	{
+		foreach (GameObject bean in Find<GameController> ("tk2dCamera").beansArray) {
+			if (Vector2.Distance (bean.transform.position, new Vector2 (x, y)) < 1) {
+				return bean;
+			}
+		}
+		return null;
+	}
 }

@@ -13,15 +13,6 @@ public class MenuTests : GameTest
 		PlayerPrefs.SetInt ("Game_Level_Score" + level, score[stars]);
 	}
 
-	static int Count (string text, string part)
-	{
-		int n = 0;
-		for (int i = text.IndexOf (part); i >= 0; i = text.IndexOf (part, i + 1)) {
-			n++;
-		}
-		return n;
-	}
-
 	[Fact]
 	public void J1_IntroWaitLeadsHome ()
 	{
@@ -125,7 +116,7 @@ public class MenuTests : GameTest
 		// Won levels: star button with 1-3 stars under it; 33 in all, as the total says.
 		Assert.Contains ("LevelButton_0/Sprite 70 200 gameLevel_button_1", screen);
 		Assert.Contains ("LevelButton_11/Sprite 195 480 gameLevel_button_1", screen);
-		Assert.Equal (33, Count (screen, "ShowStars(Clone)/Star"));
+		Assert.Equal (33, CountOf (screen, "ShowStars(Clone)/Star"));
 		Assert.Contains ("ShowStars(Clone)/Star2 106 160 level_star", screen);
 		Assert.Contains ("ShowStars(Clone)/Star1 70 440 level_star", screen);
 		Assert.DoesNotContain ("ShowStars(Clone)/Star2 106 440", screen);

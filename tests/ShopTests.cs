@@ -12,11 +12,6 @@ public class ShopTests : GameTest
 		return Find<tk2dBaseSprite> (path).CurrentSpriteName;
 	}
 
-	static string TextOf (string path)
-	{
-		return Find<tk2dTextMesh> (path).text;
-	}
-
 	// The panel shown and the one highlighted tab.
 	static void AssertTab (ShopController shop, int tab)
 	{

@@ -622,31 +622,19 @@ namespace UnityEngine
 		{
 			GameObject best = null;
 			float bestZ = 0f;
-			foreach (GameObject go in Engine.SceneObjects) {
-				if (!go.activeInHierarchy) {
-					continue;
+			foreach (Shape s in Gather (new List<Body> ())) {
+				bool inside;
+				if (s.sphere) {
+					float dx = x - s.c.x;
+					float dy = y - s.c.y;
+					inside = dx * dx + dy * dy <= s.r * s.r;
+				} else {
+					Vector3 l = Quaternion.Inverse (s.rot) * (new Vector3 (x, y, s.c.z) - s.c);
+					inside = Math.Abs (l.x) <= s.half.x && Math.Abs (l.y) <= s.half.y;
 				}
-				foreach (Collider col in go.GetComponents<Collider> ()) {
-					if (col == null || !col.enabled || !(col is SphereCollider || col is BoxCollider)) {
-						continue;
-					}
-					Shape s = new Shape ();
-					s.col = col;
-					s.sphere = col is SphereCollider;
-					Place (s);
-					bool inside;
-					if (s.sphere) {
-						float dx = x - s.c.x;
-						float dy = y - s.c.y;
-						inside = dx * dx + dy * dy <= s.r * s.r;
-					} else {
-						Vector3 l = Quaternion.Inverse (s.rot) * (new Vector3 (x, y, s.c.z) - s.c);
-						inside = Math.Abs (l.x) <= s.half.x && Math.Abs (l.y) <= s.half.y;
-					}
-					if (inside && (best == null || s.c.z <= bestZ)) {
-						best = go;
-						bestZ = s.c.z;
-					}
+				if (inside && (best == null || s.c.z <= bestZ)) {
+					best = s.col.gameObject;
+					bestZ = s.c.z;
 				}
 			}
 			return best;
