@@ -30,10 +30,13 @@ public static class GameScene
 	{
 		GameController game = Build.Add<GameController> (Build.Camera ());
 
+		// The cluster turns about its centre when hit; angular drag 3 (the scene's own value is not in the
+		// files) takes a hit's spin down to e^-3 a second, so it dies down within about two seconds.
 		GameObject beans = Build.Obj ("Beans", null, 320, 560);
 		Rigidbody body = Build.Add<Rigidbody> (beans);
 		body.useGravity = false;
 		body.constraints = RigidbodyConstraints.FreezePosition;
+		body.angularDrag = 3f;
 		Build.Add<BeansCollisionController> (beans);
 		Build.Add<Mass> (beans);
 
@@ -139,6 +142,8 @@ public static class GameScene
 	static BuyBeansController BuyBeans (GameController game, SkillController skill)
 	{
 		BuyBeansController buy = Build.Add<BuyBeansController> (Build.Obj ("BuyBeansHint", null, 320, 480, -7, false));
+		// Over the game: it takes the presses outside its buttons, in front of DragButton.
+		Build.Box (buy.gameObject, 640, 960).isTrigger = true;
 		Transform panel = Build.Sprite ("BuyBeansPanel", buy.transform, 0, 0, "buy_beans_bg").transform;
 		buy.buyBeansObject = panel.gameObject;
 		buy.hintTitle = Build.Sprite ("HintTitle", panel, 0, 150, "Buy_Beans");

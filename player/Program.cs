@@ -41,6 +41,7 @@ public static class Player
 			}
 		};
 		try {
+			Engine.StartNew ();
 			string said = Run (line.Trim ());
 			if (said != null) {
 				Console.WriteLine (said);

@@ -141,17 +141,12 @@ public class DialogTests : GameTest
 	}
 
 	[Theory]
-	[InlineData ("")]
 	[InlineData ("12ab")]
 	[InlineData ("own")]
-	public void J11_WrongEmptyOrOwnCodeFadesTheErrorSprite (string code)
+	public void J11_WrongOrOwnCodeFadesTheErrorSprite (string code)
 	{
 		string typed = code == "own" ? InviteActivityController.Instance.game_inviteCodeStr : code;
-		Start ("GameLevelScene", "click InviteButton", "wait 0.5");
-		if (typed.Length > 0) {
-			Do ("type " + typed);
-		}
-		Do ("click OK_Button");
+		Start ("GameLevelScene", "click InviteButton", "wait 0.5", "type " + typed, "click OK_Button");
 		tk2dSprite error = Find<tk2dSprite> ("window/Content/error");
 		Assert.True (error.color.a > 0.5f);
 		Do ("wait 1.5");

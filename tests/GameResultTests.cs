@@ -6,15 +6,6 @@ using Xunit;
 
 public class GameResultTests : GameTest
 {
-	// Starts a level as the level map does (currentGameLevel, then the scene) and waits out Ready-Go.
-	GameController Play (int level, int seed)
-	{
-		GameDataController.Instance.currentGameLevel = level;
-		Random.seed = seed;
-		Start ("GameScene", "wait 2");
-		return Find<GameController> ("tk2dCamera");
-	}
-
 	// Bomb or clear upgrades bought in the shop on the level map, with the +10000 coins of key A.
 	void Upgrade (params string[] buttons)
 	{
@@ -22,11 +13,6 @@ public class GameResultTests : GameTest
 		foreach (string button in buttons) {
 			Do ("click " + button);
 		}
-	}
-
-	string Shoot (float x, float y)
-	{
-		return Do ("mouse down " + x + " " + y, "mouse up " + x + " " + y, "wait 1");
 	}
 
 	static List<GameObject> All (string name)
@@ -42,11 +28,11 @@ public class GameResultTests : GameTest
 
 	// No few shots empty a big cluster: the king's six neighbours go through the game's own CreateClear
 	// (the rest is then cut off and drops), and a chameleon shot at the lone king ends the level.
-	void ClearAroundTheKingAndShootIt (GameController game)
+	void ClearAroundTheKingAndShootIt ()
 	{
-		foreach (GameObject bean in new ArrayList (game.beansArray)) {
+		foreach (GameObject bean in new ArrayList (Game.beansArray)) {
 			if (bean.name == "Bean1") {
-				game.CreateClear (bean);
+				Game.CreateClear (bean);
 			}
 		}
 		Do ("click ChameleonButton");
@@ -56,7 +42,7 @@ public class GameResultTests : GameTest
 	[Fact]
 	public void J18_PropButtonsLoadThePropRefundTheReplacedOneSwapBeansAndOpenTheShopAtZero ()
 	{
-		Play (1, 1);
+		Play (1, 1, "wait 2");
 		string screen = Do ("click ChameleonButton", "show");
 		Assert.Contains ("BeanPrefab(Clone) 320 120 bean_chameleon", screen);
 		Assert.Contains ("ChameleonCountText 425 25 \"4\"", screen);
@@ -79,7 +65,7 @@ public class GameResultTests : GameTest
 	[Fact]
 	public void J18_J33_ChameleonTakesTheHitColourAndTheMatchShowsScoreTextsFireworksArrowAndDots ()
 	{
-		GameController game = Play (1, 1);
+		Play (1, 1, "wait 2");
 		LevelDataController data = Find<LevelDataController> ("LevelData");
 		Assert.Contains ("ArrowSprite 320 120 arrow color 0,1,0,1", Do ("show"));
 		// Two joined bluish beans on the right: a chameleon hitting the lower one turns bluish and makes three.
@@ -89,7 +75,7 @@ public class GameResultTests : GameTest
 		Assert.DoesNotContain ("Dot0", flying);
 		Do ("wait 0.5");
 		Assert.True (lower == null && upper == null);
-		Assert.Equal (5, game.beansArray.Count);
+		Assert.Equal (5, Game.beansArray.Count);
 		Assert.Equal (300, data.score);
 		List<GameObject> texts = All ("AddScoreText(Clone)");
 		Assert.Equal (3, texts.Count);
@@ -113,21 +99,21 @@ public class GameResultTests : GameTest
 	{
 		Upgrade ("UpdateBombButton");
 		Assert.Equal (2, Prefs.props_bombGrade);
-		GameController game = Play (61, 16);
+		Play (61, 16, "wait 2");
 		// The bottom of the cluster: a stone with ice above it and two beans beside it.
 		GameObject stone = BeanAt (320, 360), ice = BeanAt (320, 410);
 		GameObject left = BeanAt (276.7f, 385), right = BeanAt (363.3f, 385);
 		Assert.Equal (10, stone.GetComponent<BeanController> ().beanTag);
 		Assert.Equal (BeanAttribute.ICE, ice.GetComponent<BeanController> ().beanAttribute);
-		int count = game.beansArray.Count;
+		int count = Game.beansArray.Count;
 
 		Do ("click BombButton");
 		Assert.Equal (4, Prefs.props_bombCount);
 		Shoot (320, 500);
 		// Grade 2 reaches the stone's neighbours: both side beans go, the stone stays, the ice thaws.
 		Assert.True (left == null && right == null);
-		Assert.Equal (count - 2, game.beansArray.Count);
-		Assert.True (game.beansArray.Contains (stone) && game.beansArray.Contains (ice));
+		Assert.Equal (count - 2, Game.beansArray.Count);
+		Assert.True (Game.beansArray.Contains (stone) && Game.beansArray.Contains (ice));
 		Assert.Equal (BeanAttribute.NORMAL, ice.GetComponent<BeanController> ().beanAttribute);
 		Assert.False (ice.transform.Find ("Ice").gameObject.activeSelf);
 		Assert.Equal (300, Find<LevelDataController> ("LevelData").score);
@@ -138,28 +124,28 @@ public class GameResultTests : GameTest
 	{
 		Upgrade ("UpdateClearButton");
 		Assert.Equal (1, Prefs.props_clearGrade);
-		GameController game = Play (55, 1);
+		Play (55, 1, "wait 2");
 		LevelDataController data = Find<LevelDataController> ("LevelData");
-		int count = game.beansArray.Count;
+		int count = Game.beansArray.Count;
 		// A line past the king through the cluster: grade 1 clears 8 beans (the clear bean itself scores too).
 		Do ("click ClearButton");
 		Shoot (385, 560);
-		Assert.Equal (count - 8, game.beansArray.Count);
+		Assert.Equal (count - 8, Game.beansArray.Count);
 		Assert.Equal (900, data.score);
 		Assert.Equal (4, Prefs.props_clearCount);
-		Assert.NotNull (game.newShootBean);
+		Assert.NotNull (Game.newShootBean);
 		// Toward the left wall, missing the cluster: it ends there and the next bean is ready.
 		Do ("click ClearButton");
 		Shoot (10, 200);
-		Assert.Equal (count - 8, game.beansArray.Count);
+		Assert.Equal (count - 8, Game.beansArray.Count);
 		Assert.Equal (1000, data.score);
-		Assert.Equal (ShootStat.able, game.shootStat);
+		Assert.Equal (ShootStat.able, Game.shootStat);
 	}
 
 	[Fact]
 	public void J21_OutOfBeansOffersBeansForCoinsThenHappyBuyShopAndFail ()
 	{
-		GameController game = Play (1, 1);
+		Play (1, 1, "wait 2");
 		float[] aims = { 300, 340, 290, 350, 310, 330 };
 		for (int i = 0; i < 13; i++) {
 			Shoot (aims [i % 6], 560);
@@ -168,10 +154,13 @@ public class GameResultTests : GameTest
 		Assert.Contains ("BuyBeansHint/BuyBeansPanel/HintTitle 320 630 Buy_Beans", screen);
 		Assert.Contains ("NeedCoinText 380 520 \"50\"", screen);
 		Assert.Contains ("TotalCoinText 380 460 \"100\"", screen);
+		// The hint takes a press outside its buttons: no shot.
+		Shoot (320, 700);
+		Assert.Equal ("0", TextOf ("BeanCountText"));
 		Do ("click BuyBeansYes");
 		Assert.Equal (50, Prefs.coin);
 		Assert.Equal ("5", TextOf ("BeanCountText"));
-		Assert.False (game.buyBeansController.gameObject.activeSelf);
+		Assert.False (Game.buyBeansController.gameObject.activeSelf);
 
 		for (int i = 0; i < 5; i++) {
 			Shoot (aims [i], 560);
@@ -189,7 +178,7 @@ public class GameResultTests : GameTest
 		Assert.Null (GameObject.Find ("CapionPrefab(Clone)"));
 		screen = Do ("click BuyBeansNo", "show");
 		Assert.Contains ("CapionPrefab(Clone)/Fail 320 630 game_fail", screen);
-		Assert.False (game.buyBeansController.gameObject.activeSelf);
+		Assert.False (Game.buyBeansController.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -198,17 +187,17 @@ public class GameResultTests : GameTest
 		Upgrade ("UpdateBombButton", "UpdateBombButton");
 		Assert.Equal (3, Prefs.props_bombGrade);
 		int coins = Prefs.coin;
-		GameController game = Play (1, 1);
+		Play (1, 1, "wait 2");
 		// A grade-3 bomb clears five of the six beans; the sixth goes through CreateClear (the cluster
 		// spins after the bomb, so no straight shot is sure to reach it).
 		Do ("click BombButton");
 		Shoot (285, 485);
-		Assert.Equal (2, game.beansArray.Count);
-		game.CreateClear ((GameObject)game.beansArray [1]);
+		Assert.Equal (2, Game.beansArray.Count);
+		Game.CreateClear ((GameObject)Game.beansArray [1]);
 		// The chameleon ends at the lone king: 800 points and 11 beans left, ×300.
 		string log = Do ("click ChameleonButton", "mouse down 320 560", "mouse up 320 560", "wait 1");
 		Assert.Contains ("finalScore : 4100", log);
-		Assert.Single (game.beansArray);
+		Assert.Single (Game.beansArray);
 		string screen = Do ("wait 5", "show");
 		Assert.Contains ("LevelData/BeanCountText 80 40 \"0\"", screen);
 		Assert.Contains ("CapionPrefab(Clone)/Win/ScoreText 320 610 \"4100\"", screen);
@@ -231,9 +220,9 @@ public class GameResultTests : GameTest
 	public void J22_J33_LastLevelWinHidesNextLevelAndShowsGameOverLetters ()
 	{
 		PlayerPrefs.SetInt ("ShareInivte", 1);
-		GameController game = Play (79, 1);
-		ClearAroundTheKingAndShootIt (game);
-		Assert.Single (game.beansArray);
+		Play (79, 1, "wait 2");
+		ClearAroundTheKingAndShootIt ();
+		Assert.Single (Game.beansArray);
 		for (int i = 0; i < 300 && GameObject.Find ("GameOverHintPrefab(Clone)") == null; i++) {
 			Do ("wait 0.02");
 		}
@@ -254,8 +243,8 @@ public class GameResultTests : GameTest
 	[Fact]
 	public void J24_NextLevelIntoALockedTenOpensTheLevelLock ()
 	{
-		GameController game = Play (9, 1);
-		ClearAroundTheKingAndShootIt (game);
+		Play (9, 1, "wait 2");
+		ClearAroundTheKingAndShootIt ();
 		Do ("wait 6", "click NextLevelButton", "wait 1.5");
 		Assert.Equal (10, GameDataController.Instance.currentGameLevel);
 		Assert.Equal ("GameScene", Application.loadedLevelName);
@@ -265,22 +254,22 @@ public class GameResultTests : GameTest
 	[Fact]
 	public void J23_J33_ClusterTouchingAWallFailsAndEveryBeanDropsWithACrash ()
 	{
-		GameController game = Play (1, 1);
+		Play (1, 1, "wait 2");
 		// The cluster moved near the left wall: a bean joining it and the spin of the hit bring it to the wall.
 		GameObject.Find ("Beans").transform.position = new Vector3 (110, 560, 0);
 		List<GameObject> beans = new List<GameObject> ();
-		foreach (GameObject bean in game.beansArray) {
+		foreach (GameObject bean in Game.beansArray) {
 			beans.Add (bean);
 		}
 		Do ("mouse down 110 560", "mouse up 110 560");
 		string screen = null;
-		for (int i = 0; i < 60 && game.isGame; i++) {
+		for (int i = 0; i < 60 && Game.isGame; i++) {
 			screen = Do ("wait 0.05", "show");
 		}
 		Assert.Contains ("CapionPrefab(Clone)/Fail 320 630 game_fail", screen);
 		Assert.Contains ("audio game_fail", screen);
 		Assert.Contains ("audio candy_fall_Clip", screen);
-		Assert.Empty (game.beansArray);
+		Assert.Empty (Game.beansArray);
 		foreach (GameObject bean in beans) {
 			Assert.Null (bean.transform.parent);
 			Assert.Equal (190, bean.transform.position.z);
@@ -295,7 +284,7 @@ public class GameResultTests : GameTest
 	[Fact]
 	public void J24_PauseStopsTimeAndTheButtonsContinueShopReplayAndExit ()
 	{
-		Play (1, 1);
+		Play (1, 1, "wait 2");
 		Do ("click PauseButton");
 		Assert.Equal (0, Time.timeScale);
 		float time = Time.time;
@@ -315,7 +304,7 @@ public class GameResultTests : GameTest
 		Assert.Equal ("TransitionalScene", Application.loadedLevelName);
 		Assert.Equal (1, Time.timeScale);
 
-		Play (1, 1);
+		Play (1, 1, "wait 2");
 		Do ("click PauseButton", "click ExitButton", "wait 0.1");
 		Assert.Equal ("GameLevelScene", Application.loadedLevelName);
 		Assert.Equal (1, Time.timeScale);

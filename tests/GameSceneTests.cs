@@ -5,23 +5,6 @@ using Xunit;
 
 public class GameSceneTests : GameTest
 {
-	static GameController Game {
-		get { return Find<GameController> ("tk2dCamera"); }
-	}
-
-	// The level chosen as the level map does, colours fixed by the seed; then the commands.
-	string Play (int level, int seed, params string[] commands)
-	{
-		GameDataController.Instance.currentGameLevel = level;
-		UnityEngine.Random.seed = seed;
-		return Start ("GameScene", commands);
-	}
-
-	static string[] Shoot (float x, float y)
-	{
-		return new string[] { "mouse down " + x + " " + y, "mouse up " + x + " " + y, "wait 0.5" };
-	}
-
 	static int Count (IEnumerable objects, System.Predicate<BeanController> match)
 	{
 		int n = 0;
@@ -80,7 +63,7 @@ public class GameSceneTests : GameTest
 	}
 
 	[Fact]
-	public void J15_AimTurnsArrowShotSnapsBouncesAndDropsAfterSixWalls ()
+	public void J15_AimTurnsArrowShotSnapsBouncesDropsAfterSixWallsAndHitsAGapOnce ()
 	{
 		Play (1, 1, "wait 2", "mouse down 170 270");
 		Transform arrow = GameObject.Find ("ArrowSprite").transform;
@@ -105,7 +88,7 @@ public class GameSceneTests : GameTest
 
 		// Nearly level to the right: it bounces between the side walls and falls at the sixth hit.
 		shot = Game.newShootBean;
-		Do (Shoot (640, 121));
+		Do ("mouse down 640 121", "mouse up 640 121", "wait 0.5");
 		Assert.True (shot.rigidbody.velocity.x < 0 && shot.transform.position.x < 320);
 		screen = Do ("wait 2.6", "show");
 		Assert.Equal (190f, shot.transform.position.z);
@@ -115,6 +98,19 @@ public class GameSceneTests : GameTest
 		Assert.NotSame (shot, Game.newShootBean);
 		Assert.Equal (new Vector3 (320, 120, 0), Game.newShootBean.transform.position);
 		Assert.Equal (ShootStat.able, Game.shootStat);
+
+		// Seed 3: with the bottom bean bombed away, a shot straight up meets the king and both beans beside
+		// the gap at once (none of its colour): one hit, placed in the gap, one bean loaded.
+		Play (1, 3, "wait 2", "click BombButton");
+		Shoot (320, 700);
+		string hit = Do ("mouse down 320 700", "mouse up 320 700", "wait 0.4", "show");
+		screen = Do ("wait 0.6", "show");
+		Assert.Equal (1, CountOf (hit, "audio touch_bean"));
+		Assert.Equal (7, Game.beansArray.Count);
+		Assert.Equal (new Vector3 (320, 510, 0), BeanAt (320, 510).transform.position);
+		Assert.Equal (1, CountOf (screen, "BeanPrefab(Clone) 320 120 "));
+		Assert.Contains ("BeanCountText 80 40 \"11\"", screen);
+		Assert.DoesNotContain ("Exception", hit + screen);
 	}
 
 	// Level 6 with seed 1: a green shot joins six green beans; three beans above them hang on them only.
@@ -132,7 +128,7 @@ public class GameSceneTests : GameTest
 		GameObject[] cut = { BeanAt (320, 660), BeanAt (276.7f, 635), BeanAt (233.4f, 610) };
 		Assert.All (green, b => Assert.True (b != null && b.GetComponent<BeanController> ().beanTag == 1));
 		GameObject next = Game.prepareShootBean;
-		Do (Shoot (277, 485));
+		Shoot (277, 485);
 		Assert.All (green, b => Assert.True (b == null));
 		Assert.Equal (19 + 1 - 7 - 3, Game.beansArray.Count);
 		Assert.Equal (7, Fireworks ());
@@ -172,7 +168,7 @@ public class GameSceneTests : GameTest
 		Assert.DoesNotContain ("Light", Player.Show ());
 
 		// Seven removed (100, 100, 100, 200, 300, 400, 500) and three dropped (100 each): one star of 1350/3200/4100.
-		Do (Shoot (277, 485));
+		Shoot (277, 485);
 		string screen = Do ("show");
 		Assert.Contains ("ScoreText 150 935 \"2000\"", screen);
 		Assert.Equal (2000f / 4100, data.blueSlider.clipTopRight.x, 4);
@@ -199,7 +195,7 @@ public class GameSceneTests : GameTest
 		Play (34, 47, "wait 2");
 		GameObject ice = BeanAt (320, 460);
 		Assert.Equal (BeanAttribute.ICE, ice.GetComponent<BeanController> ().beanAttribute);
-		string screen = Do (Shoot (320, 300)) + Do ("show");
+		string screen = Do ("mouse down 320 300", "mouse up 320 300", "wait 0.5", "show");
 		Assert.Same (ice, BeanAt (320, 460));
 		Assert.Equal (BeanAttribute.NORMAL, ice.GetComponent<BeanController> ().beanAttribute);
 		Assert.False (ice.GetComponent<BeanController> ().beanIceObject.activeSelf);
@@ -212,7 +208,7 @@ public class GameSceneTests : GameTest
 		Play (31, 19, "wait 2");
 		GameObject stone = BeanAt (276.7f, 435);
 		Assert.Equal (10, stone.GetComponent<BeanController> ().beanTag);
-		screen = Do (Shoot (320, 300)) + Do ("show");
+		screen = Shoot (320, 300) + Do ("show");
 		Assert.Null (BeanAt (320, 410));
 		Assert.Same (stone, BeanAt (276.7f, 435));
 		Assert.Equal (37 + 1 - 5, Game.beansArray.Count);
@@ -225,11 +221,11 @@ public class GameSceneTests : GameTest
 		// Level 69: 61 beans, three hearts, four black holes; seed 1 gives three shots that match nothing.
 		Play (68, 1, "wait 2");
 		HeartController heart = Find<HeartController> ("Heart");
-		Do (Shoot (320, 300));
+		Shoot (320, 300);
 		Assert.Equal ("hide", heart.hearts [2].name);
 		Assert.Equal ("show", heart.hearts [1].name);
 		Do ("mouse down 150 300", "mouse up 150 300", "wait 0.6");
-		Do (Shoot (490, 300));
+		Shoot (490, 300);
 		Assert.Equal ("hide", heart.hearts [0].name);
 		Assert.Equal (Vector3.zero, heart.hearts [2].transform.localScale);
 		int holes = 0;
@@ -262,8 +258,8 @@ public class GameSceneTests : GameTest
 	{
 		// Level 2, seed 3: the bottom bean and the next two shots are green; its side neighbours are not.
 		Play (1, 3, "wait 2");
-		Do (Shoot (320, 300));
-		Do (Shoot (320, 300));
+		Shoot (320, 300);
+		Shoot (320, 300);
 		Assert.Equal (7 + 2 - 3, Game.beansArray.Count);
 		Assert.Equal ("300", Find<LevelDataController> ("LevelData").scoreText.text);
 	}

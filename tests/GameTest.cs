@@ -50,6 +50,24 @@ public abstract class GameTest
 		return output.ToString ();
 	}
 
+	// Starts a level as the level map does (currentGameLevel, then the scene), colours fixed by the seed; then the commands.
+	protected string Play (int level, int seed, params string[] commands)
+	{
+		GameDataController.Instance.currentGameLevel = level;
+		UnityEngine.Random.seed = seed;
+		return Start ("GameScene", commands);
+	}
+
+	// A press and release at x, y (above the arrow: a shot), then a second for the bean to land.
+	protected string Shoot (float x, float y)
+	{
+		return Do ("mouse down " + x + " " + y, "mouse up " + x + " " + y, "wait 1");
+	}
+
+	protected static GameController Game {
+		get { return Find<GameController> ("tk2dCamera"); }
+	}
+
 	protected static PlayerPrefsController Prefs {
 		get { return PlayerPrefsController.Instance; }
 	}

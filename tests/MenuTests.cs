@@ -154,7 +154,8 @@ public class MenuTests : GameTest
 		for (int i = 0; i < 10; i++) {
 			Won (i, 2);
 		}
-		Start ("GameLevelScene", "wait 0.1");
+		// Clicked right after entering the map, the disabled button already does nothing.
+		Start ("HomeScene", "click PlayButton");
 		GameObject map = GameObject.Find ("ControllerObject");
 		string screen = Do ("click LevelButton_11", "wait 0.1", "show");
 		Assert.Contains ("scene: GameLevelScene", screen);

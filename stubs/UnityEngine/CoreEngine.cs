@@ -118,7 +118,9 @@ namespace UnityEngine
 			}
 		}
 
-		static void StartNew()
+		// Start of every live component that has not started; the player runs it before each command, so a
+		// loaded scene has started before input reaches it, as in Unity.
+		public static void StartNew()
 		{
 			foreach (Component b in lifecycle.ToArray()) {
 				if (IsRunning(b) && !b.started) {

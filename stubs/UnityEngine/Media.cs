@@ -76,10 +76,6 @@ namespace UnityEngine {
 		}
 
 		public void PlayOneShot (AudioClip clip) {
-			PlayOneShot (clip, 1f);
-		}
-
-		public void PlayOneShot (AudioClip clip, float volumeScale) {
 			if (clip != null) {
 				shotClips.Add (clip);
 				shotEnds.Add (Now + clip.length);

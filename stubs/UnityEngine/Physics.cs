@@ -10,9 +10,7 @@ namespace UnityEngine
 	public enum ForceMode
 	{
 		Force = 0,
-		Impulse = 1,
-		VelocityChange = 2,
-		Acceleration = 5
+		VelocityChange = 2
 	}
 
 	[Flags]
@@ -51,7 +49,7 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints;
 		// kept for the callers; bodies turn about their transform's origin
 		public Vector3 centerOfMass;
-		// accumulated acceleration from Force/Acceleration, used up by the next physics step
+		// accumulated acceleration from Force, used up by the next physics step
 		internal Vector3 pendingAcceleration;
 
 		static Rigidbody ()
@@ -80,12 +78,6 @@ namespace UnityEngine
 			switch (mode) {
 			case ForceMode.Force:
 				pendingAcceleration = pendingAcceleration + force * (1f / mass);
-				break;
-			case ForceMode.Acceleration:
-				pendingAcceleration = pendingAcceleration + force;
-				break;
-			case ForceMode.Impulse:
-				velocity = Physics.Constrain (velocity + force * (1f / mass), constraints);
 				break;
 			case ForceMode.VelocityChange:
 				velocity = Physics.Constrain (velocity + force, constraints);
@@ -170,8 +162,8 @@ namespace UnityEngine
 		}
 
 		static readonly Dictionary<long, Pair> pairs = new Dictionary<long, Pair> ();
-		// a number for each collider, kept outside it (Instantiate copies a stand-in's every field)
-		static readonly ConditionalWeakTable<Collider, object> ids = new ConditionalWeakTable<Collider, object> ();
+		// a number for each collider and rigidbody, kept outside it (Instantiate copies a stand-in's every field)
+		static readonly ConditionalWeakTable<Component, object> ids = new ConditionalWeakTable<Component, object> ();
 		static int lastId;
 
 		// registers the engine hooks (called by the static constructors of Rigidbody, Collider, Input)
@@ -191,7 +183,7 @@ namespace UnityEngine
 			Input.Clear ();
 		}
 
-		static int Id (Collider c)
+		static int Id (Component c)
 		{
 			return (int)ids.GetValue (c, k => ++lastId);
 		}
@@ -398,7 +390,8 @@ namespace UnityEngine
 						continue;
 					}
 					bool trigger = a.col.isTrigger || b.col.isTrigger;
-					long key = Key (a.col, b.col);
+					// triggers pair colliders; collisions pair bodies (a rigidbody with all its colliders, or a lone collider)
+					long key = trigger ? Key (a.col, b.col) : Key (Owner (a), Owner (b));
 					touched.Add (key);
 					Pair p;
 					if (pairs.TryGetValue (key, out p) && p.trigger != trigger) {
@@ -458,7 +451,12 @@ namespace UnityEngine
 			}
 		}
 
-		static long Key (Collider a, Collider b)
+		static Component Owner (Shape s)
+		{
+			return s.body != null ? (Component)s.body.rb : s.col;
+		}
+
+		static long Key (Component a, Component b)
 		{
 			int lo = Math.Min (Id (a), Id (b));
 			int hi = Math.Max (Id (a), Id (b));

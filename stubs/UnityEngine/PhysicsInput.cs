@@ -8,15 +8,10 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127
+		A = 97,
+		C = 99,
+		S = 115
 	}
 
 	public static class Input
@@ -117,7 +112,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		// the screen size in pixels (float as in Unity 4); the player may set other sizes
+		// the screen size in pixels (float as in Unity 4)
 		public float pixelWidth = 640f;
 		public float pixelHeight = 960f;
 

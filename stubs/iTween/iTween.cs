@@ -91,9 +91,6 @@ public class iTween : MonoBehaviour
 		}
 		if (args["easetype"] is EaseType) {
 			tween.ease = (EaseType)args["easetype"];
-		} else if (args["easetype"] != null) {
-			EaseType named;
-			tween.ease = Enum.TryParse(args["easetype"].ToString(), true, out named) ? named : EaseType.linear;
 		}
 	}
 
@@ -155,9 +152,9 @@ public class iTween : MonoBehaviour
 			transform.localScale = from + (to - from) * e;
 			break;
 		}
+		// With ValueTo's value; src gives onupdate to ValueTo only.
 		if (args["onupdate"] != null) {
-			object arg = kind == Kind.Value ? from.x + (to.x - from.x) * e : args["onupdateparams"];
-			Send("onupdatetarget", (string)args["onupdate"], arg);
+			gameObject.SendMessage((string)args["onupdate"], from.x + (to.x - from.x) * e);
 		}
 	}
 

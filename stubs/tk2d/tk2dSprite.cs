@@ -37,6 +37,13 @@ public class tk2dBaseSprite : MonoBehaviour
 	public void SetSprite(string name)
 	{
 		spriteId = GetSpriteIdByName(name);
+		UpdateBounds();
+	}
+
+	// As tk2d's mesh does: the renderer's bounds (renderer.bounds) are the sprite's.
+	protected void UpdateBounds()
+	{
+		renderer.localBounds = GetBounds();
 	}
 
 	// Local-space bounds, centred on the sprite.
@@ -57,7 +64,7 @@ public class tk2dSlicedSprite : tk2dBaseSprite
 	// The sliced sprite's size in pixels (the same value as size).
 	public Vector2 dimensions {
 		get { return size; }
-		set { size = value; }
+		set { size = value; UpdateBounds(); }
 	}
 }
 
