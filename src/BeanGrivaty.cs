@@ -7,8 +7,8 @@ public class BeanGrivaty : MonoBehaviour {
 	
 	}
 	
-	// Update is called once per frame
-	void Update () {
+	// FixedUpdate is called once per physics step
+	void FixedUpdate () {
  
 		if (Time.timeScale != 0) {
 			gameObject.rigidbody.AddForce (Vector3.down * 800f);

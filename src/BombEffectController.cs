@@ -41,7 +41,7 @@ public class BombEffectController : MonoBehaviour {
 		// 当前的时间
 		tk2dSprite sprite = tempObj.GetComponent<tk2dSprite>();
 		Color startColor0 = new Color (sprite.color.r, sprite.color.g, sprite.color.b, 1f);
-		Color lastColor0 = new Color (sprite.color.r, sprite.color.g, 0, alpha);
+		Color lastColor0 = new Color (sprite.color.r, sprite.color.g, sprite.color.b, alpha);
 		int index = 0;
 		while (true) {
 			yield return 1;

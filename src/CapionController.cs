@@ -147,6 +147,7 @@ public class CapionController : MonoBehaviour {
 			Application.LoadLevel("TransitionalScene");
 		}else{
 			DialogManager.Instance.OpenDialog(DialogManager.eDialog.Levellock, 1f, -40f);
+			GameDataController.Instance.currentGameLevel --;
 		}
 	}
 	

@@ -108,9 +108,9 @@ public class EasySDK : MonoBehaviour
 		SocialSdkController.InitSocial(umengAppKey,shareTitle,shareContent,shareUrl,shareUseQQ,shareUseWeixin,shareUseWeibo);
 	}
 	
-	void OnApplicationPause()
+	void OnApplicationPause(bool pauseStatus)
 	{
-		if(isPause)
+		if(pauseStatus)
 		{	
 			UmengController.onPause();
 		}
@@ -118,7 +118,7 @@ public class EasySDK : MonoBehaviour
 		{
 			UmengController.onResume(umengAppKey, UmengController.channel);
 		}
-		isPause = !isPause;
+		isPause = pauseStatus;
 	}
 
 	void OnApplicationQuit()

@@ -70,7 +70,7 @@ public class EffectMusicController : MonoBehaviour
 	
 	public void Play (AudioClip clip)
 	{
-		if(camera == null){
+		if(cameraTemp == null){
 			Debug.Log("null");
 			cameraTemp = GameObject.FindGameObjectWithTag("MainCamera");
 		}
@@ -87,7 +87,7 @@ public class EffectMusicController : MonoBehaviour
 	}
 
   public void PlayButtonAudio(){
-		if(camera == null){
+		if(cameraTemp == null){
 			Debug.Log("null");
 			cameraTemp = GameObject.FindGameObjectWithTag("MainCamera");
 		}

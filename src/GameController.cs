@@ -271,8 +271,8 @@ public class GameController : MonoBehaviour
 				
 			}
 			for (int i = 0; i < gameData.addStoneNumber; i++) {
-				if (temp_aroundArray.Count > 7) {
-					int temp_random = Random.Range (8, temp_aroundArray.Count - 1);
+				if (temp_aroundArray.Count > 8) {
+					int temp_random = Random.Range (8, temp_aroundArray.Count);
 					GameObject temp_obj = (GameObject)temp_aroundArray [temp_random];
 					temp_obj.GetComponent<BeanController> ().ChangeToStone ();
 					temp_aroundArray.RemoveAt (temp_random);
@@ -288,11 +288,11 @@ public class GameController : MonoBehaviour
 		
 			for (int i = 0; i < gameData.addIceNumber; i++) {
 				if (temp_aroundArray.Count > 1) {
-					int temp_random = Random.Range (1, temp_aroundArray.Count - 1);
+					int temp_random = Random.Range (1, temp_aroundArray.Count);
 					GameObject temp_obj = (GameObject)temp_aroundArray [temp_random];	
 					while (temp_obj.GetComponent<BeanController> ().beanTag == 0
 						|| temp_obj.GetComponent<BeanController> ().beanTag > 6) {
-						temp_random = Random.Range (1, temp_aroundArray.Count - 1);
+						temp_random = Random.Range (1, temp_aroundArray.Count);
 						temp_obj = (GameObject)temp_aroundArray [temp_random];	
 					}
 					temp_obj.GetComponent<BeanController> ().ChangeToIce ();

@@ -40,7 +40,7 @@ public class GiftController : MonoBehaviour {
 			giveButton.enabled = true;
 			giveButtonSprite.color = Color.white;
 			giveButtonSprite.spriteId = giveButtonSprite.GetSpriteIdByName("log_reward");
-			string temp_Date = System.Convert.ToDateTime(PlayerPrefsController.Instance.login_Date).AddDays(1).ToShortDateString();
+			string temp_Date = System.Convert.ToDateTime(PlayerPrefsController.Instance.login_Date, System.Globalization.CultureInfo.InvariantCulture).AddDays(1).ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 			if (temp_date == temp_Date) {
 				for (int i = 0; i < PlayerPrefsController.Instance.gift_times; i++) {
 					sealArray[i].renderer.enabled = true;

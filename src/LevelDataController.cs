@@ -243,7 +243,7 @@ public class LevelDataController : MonoBehaviour
 
 	private void ChangeStarColor()
 	{
-		if (score >= gameLevelData.oneStarCondition && score < gameLevelData.twoStarCondition)
+		if (score >= gameLevelData.oneStarCondition)
 		{
 			if (starSpriteArray[0].spriteId != starSpriteArray[0].GetSpriteIdByName(starName[0]))
 			{
@@ -252,7 +252,7 @@ public class LevelDataController : MonoBehaviour
 				EffectMusicController.Instance.Play(comboClipArray[0]);
 			}
 		}
-		else if (score >= gameLevelData.twoStarCondition && score < gameLevelData.threeStarCondition)
+		if (score >= gameLevelData.twoStarCondition)
 		{
 			if (starSpriteArray[1].spriteId != starSpriteArray[1].GetSpriteIdByName(starName[1]))
 			{
@@ -261,7 +261,7 @@ public class LevelDataController : MonoBehaviour
 				EffectMusicController.Instance.Play(comboClipArray[1]);
 			}
 		}
-		else if (score >= gameLevelData.threeStarCondition && starSpriteArray[2].spriteId != starSpriteArray[2].GetSpriteIdByName(starName[2]))
+		if (score >= gameLevelData.threeStarCondition && starSpriteArray[2].spriteId != starSpriteArray[2].GetSpriteIdByName(starName[2]))
 		{
 			starSpriteArray[2].spriteId = starSpriteArray[2].GetSpriteIdByName(starName[2]);
 			ChangeStarScaleXAnimationToBig(starSpriteArray[2].gameObject);

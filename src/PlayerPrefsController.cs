@@ -100,7 +100,7 @@ public class PlayerPrefsController
         if (PlayerPrefs.HasKey (Game_Login_Date)) {
 			login_Date = PlayerPrefs.GetString (Game_Login_Date);
 		} else {
-			login_Date = DateTime.Today.AddDays (-1).ToShortDateString ();
+			login_Date = DateTime.Today.AddDays (-1).ToString ("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 			PlayerPrefs.SetString (Game_Login_Date, login_Date);
 		}
 
@@ -286,6 +286,7 @@ public class PlayerPrefsController
             if (PlayerPrefs.HasKey(Game_Level_Score + i))
             {
                 PlayerPrefs.SetInt(Game_Level_Score + i, GameDataController.Instance.gameLevelData[i].threeStarCondition);
+                level_Score[i] = GameDataController.Instance.gameLevelData[i].threeStarCondition;
             }
         }
     }

@@ -8,9 +8,9 @@ public class UmengManager : MonoBehaviour {
 		Umeng.Analytics.onResume (Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
 	}
 	
-	void OnApplicationPause()
+	void OnApplicationPause(bool pauseStatus)
 	{
-		if(isPause)
+		if(pauseStatus)
 		{	
 			Umeng.Analytics.onPause();
 		}
@@ -18,7 +18,7 @@ public class UmengManager : MonoBehaviour {
 		{
 			Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
 		}
-		isPause = !isPause;
+		isPause = pauseStatus;
 	}
 
 	void OnApplicationQuit()

@@ -99,7 +99,7 @@ public class GameResultTests : GameTest
 	{
 		Upgrade ("UpdateBombButton");
 		Assert.Equal (2, Prefs.props_bombGrade);
-		Play (61, 16, "wait 2");
+		Play (61, 228, "wait 2");
 		// The bottom of the cluster: a stone with ice above it and two beans beside it.
 		GameObject stone = BeanAt (320, 360), ice = BeanAt (320, 410);
 		GameObject left = BeanAt (276.7f, 385), right = BeanAt (363.3f, 385);
@@ -246,9 +246,9 @@ public class GameResultTests : GameTest
 		Play (9, 1, "wait 2");
 		ClearAroundTheKingAndShootIt ();
 		Do ("wait 6", "click NextLevelButton", "wait 1.5");
-		Assert.Equal (10, GameDataController.Instance.currentGameLevel);
+		Assert.Equal (9, GameDataController.Instance.currentGameLevel);
 		Assert.Equal ("GameScene", Application.loadedLevelName);
-		Assert.NotNull (GameObject.Find ("DialogLevelLock(Clone)"));
+		Assert.Contains ("DialogLevelLock(Clone)/window/Content/StarNumText 380 520 \"30\"", Do ("show"));
 	}
 
 	[Fact]

@@ -191,26 +191,26 @@ public class GameSceneTests : GameTest
 	[Fact]
 	public void J19_IceThawsInsteadOfBreakingAndStonesStay ()
 	{
-		// Level 35, seed 47: a red shot under a red group of six, one of them iced.
+		// Level 35, seed 47: a shot under a group of seven, one of them iced.
 		Play (34, 47, "wait 2");
-		GameObject ice = BeanAt (320, 460);
+		GameObject ice = BeanAt (363.3f, 485);
 		Assert.Equal (BeanAttribute.ICE, ice.GetComponent<BeanController> ().beanAttribute);
 		string screen = Do ("mouse down 320 300", "mouse up 320 300", "wait 0.5", "show");
-		Assert.Same (ice, BeanAt (320, 460));
+		Assert.Same (ice, BeanAt (363.3f, 485));
 		Assert.Equal (BeanAttribute.NORMAL, ice.GetComponent<BeanController> ().beanAttribute);
 		Assert.False (ice.GetComponent<BeanController> ().beanIceObject.activeSelf);
 		Assert.NotNull (GameObject.Find ("IceFire(Clone)"));
 		Assert.Contains ("audio beans_ice volume 0.8", screen);
-		Assert.Equal (37 + 1 - 6, Game.beansArray.Count);
-		Assert.Contains ("ScoreText 150 935 \"1200\"", screen);
+		Assert.Equal (37 + 1 - 7, Game.beansArray.Count);
+		Assert.Contains ("ScoreText 150 935 \"1300\"", screen);
 
-		// Level 32, seed 19: a bluish group of four next to a stone; the stone stays.
-		Play (31, 19, "wait 2");
-		GameObject stone = BeanAt (276.7f, 435);
+		// Level 32, seed 275: a group of four next to a stone; the stone stays.
+		Play (31, 275, "wait 2");
+		GameObject stone = BeanAt (363.3f, 435);
 		Assert.Equal (10, stone.GetComponent<BeanController> ().beanTag);
 		screen = Shoot (320, 300) + Do ("show");
 		Assert.Null (BeanAt (320, 410));
-		Assert.Same (stone, BeanAt (276.7f, 435));
+		Assert.Same (stone, BeanAt (363.3f, 435));
 		Assert.Equal (37 + 1 - 5, Game.beansArray.Count);
 		Assert.Contains ("ScoreText 150 935 \"800\"", screen);
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -8,6 +9,7 @@ using Xunit;
 public class GiftTests : GameTest, IDisposable
 {
 	readonly CancellationTokenSource server = new CancellationTokenSource ();
+	readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
 	static string Day (int offset)
 	{
@@ -31,12 +33,15 @@ public class GiftTests : GameTest, IDisposable
 	public void Dispose ()
 	{
 		server.Cancel ();
+		CultureInfo.CurrentCulture = culture;
 		Environment.SetEnvironmentVariable ("http_proxy", null);
 	}
 
 	[Fact]
 	public void J5_NewDayGiftPaysTheStreakSealsGreysAndCloses ()
 	{
+		// A phone set to Chinese: its short dates are not the time service's MM/dd/yyyy.
+		CultureInfo.CurrentCulture = new CultureInfo ("zh-CN");
 		Proxy (true);
 		string s = Start ("HomeScene", "wait 0.2", "show", "click GiftCloseButton");
 		Assert.Contains ("audio gift_jump", s);

@@ -29,6 +29,8 @@ public class SdkTests : GameTest
 		Assert.Contains (Agent + "init(com.unity3d.player.UnityPlayer.currentActivity)", start);
 		Assert.Contains (Agent + "onResume(com.unity3d.player.UnityPlayer.currentActivity, YOUR_UMENG_APP_KEY, null)", start);
 		Assert.Contains (Bridge + "initShare(YOUR_UMENG_APP_KEY, 分享标题, 分享内容, http://www.baidu.com, true, true, true)", start);
+		// The engine may report "not paused" before any pause, as Unity does at start.
+		Assert.DoesNotContain ("onPause", Do ("app resume"));
 		Assert.Contains (Agent + "onPause(", Do ("app pause"));
 		string resume = Do ("app resume");
 		Assert.Contains (Agent + "onResume(", resume);

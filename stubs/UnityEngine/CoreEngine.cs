@@ -88,6 +88,8 @@ namespace UnityEngine
 			Time.Advance();
 			// As in Unity, Start runs before the physics and input of a component's first frame.
 			StartNew();
+			// FixedUpdate runs before each physics step, one a frame here.
+			CallAll("FixedUpdate");
 			if (PhysicsStep != null) {
 				PhysicsStep(Time.deltaTime);
 			}
