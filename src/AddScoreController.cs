@@ -73,7 +73,7 @@ public class AddScoreController : MonoBehaviour {
 			{
 				break;
 			}
-			float smoothval = yTime / (float)time;
+			float smoothval = yTime / time;
 			textMesh.color = Color.Lerp(startColor0, lastColor0, smoothval);
 			textMesh.Commit();
 			++i;

@@ -14,11 +14,11 @@ public class BombEffectController : MonoBehaviour {
 	private IEnumerator BombEffectAnimation () {
 		iTween.ScaleTo(bombObject0, iTween.Hash("easetype", iTween.EaseType.linear, 
 		                                      "scale", new Vector3(1f, 1f, 1f), 
-		                                      "time", (float)0.6f)); 
+		                                      "time", 0.6f)); 
 		
 		iTween.ScaleTo(bombObject1, iTween.Hash("easetype", iTween.EaseType.linear, 
 		                                      "scale", new Vector3(7f, 7f, 1f), 
-		                                      "time", (float)0.6f)); 
+		                                      "time", 0.6f)); 
 
 		StartCoroutine(Hide(bombObject0));
 		StartCoroutine(Hide(bombObject0.transform.GetChild(0).gameObject));

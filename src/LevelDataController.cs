@@ -87,7 +87,7 @@ public class LevelDataController : MonoBehaviour
 		power = PlayerPrefsController.Instance.power;
 		beanScoreText.renderer.enabled = false;
 		blueSlider.clipTopRight = new Vector2(0f, 1f);
-		redSlider.clipTopRight = new Vector2((float)power / (float)target_Power, 1f);
+		redSlider.clipTopRight = new Vector2((float)power / target_Power, 1f);
 		if (power >= target_Power)
 		{
 			Debug.Log("power" + power);
@@ -150,7 +150,7 @@ public class LevelDataController : MonoBehaviour
 		{
 			Debug.Log("changeredslider");
 			power++;
-			redSlider.clipTopRight = new Vector2((float)power / (float)target_Power, 1f);
+			redSlider.clipTopRight = new Vector2((float)power / target_Power, 1f);
 			PlayerPrefsController.Instance.SetPower(power);
 			if (power == target_Power)
 			{
@@ -166,7 +166,7 @@ public class LevelDataController : MonoBehaviour
 			EffectMusicController.Instance.Play(change_props_clip);
 			lightObject.SetActive(false);
 			power = 0;
-			redSlider.clipTopRight = new Vector2((float)power / (float)target_Power, 1f);
+			redSlider.clipTopRight = new Vector2((float)power / target_Power, 1f);
 			PlayerPrefsController.Instance.SetPower(power);
 			gameController.ChangeToClear();
 			skillController.isPowerSkill = true;
@@ -238,7 +238,7 @@ public class LevelDataController : MonoBehaviour
 
 	private void ChangeBlueSlider()
 	{
-		blueSlider.clipTopRight = new Vector2((float)score / (float)(gameLevelData.threeStarCondition * 1f), 1f);
+		blueSlider.clipTopRight = new Vector2((float)score / gameLevelData.threeStarCondition, 1f);
 	}
 
 	private void ChangeStarColor()

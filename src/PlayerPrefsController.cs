@@ -309,7 +309,7 @@ public class PlayerPrefsController
     //判断是否对关卡解锁
     public bool CheckUnLockByStars(int levelNum)
     {
-        bool returnValue = true;;
+        bool returnValue = true;
         int x = levelNum / 10;
         for (int i = (x - 1) * 10; i < 10 * x; i++)
         {
@@ -515,7 +515,7 @@ public class PlayerPrefsController
 
         if (coin >= 10 * temp_num)
         {
-            UmengController.Instance.Buy("Props_Exchange", (double)10 * temp_num);
+            UmengController.Instance.Buy("Props_Exchange", 10 * temp_num);
             props_exchangeCount = props_exchangeCount + temp_num;
             coin = coin - 10 * temp_num;
             PlayerPrefs.SetInt(Game_Props_ExchangeCount, props_exchangeCount);
@@ -539,7 +539,7 @@ public class PlayerPrefsController
 
         if (coin >= 50 * temp_num)
         {
-            UmengController.Instance.Buy("Props_Chameleon", (double) 50 * temp_num);
+            UmengController.Instance.Buy("Props_Chameleon", 50 * temp_num);
             props_chameleonCount = props_chameleonCount + temp_num;
             coin = coin - 50 * temp_num;
             PlayerPrefs.SetInt(Game_Props_ChameleonCount, props_chameleonCount);
@@ -563,7 +563,7 @@ public class PlayerPrefsController
         int temp_cost = (60 + props_bombGrade * 10) * temp_num;
         if (coin >= temp_cost)
         {
-            UmengController.Instance.Buy("Props_Bomb", (double)temp_cost);
+            UmengController.Instance.Buy("Props_Bomb", temp_cost);
             props_bombCount = props_bombCount + temp_num;
             coin = coin - temp_cost;
             PlayerPrefs.SetInt(Game_Props_BombCount, props_bombCount);
@@ -587,7 +587,7 @@ public class PlayerPrefsController
         int temp_cost = (80 + props_clearGrade * 10) * temp_num;
         if (coin >= temp_cost)
         {
-            UmengController.Instance.Buy("Props_Clear", (double) temp_cost);
+            UmengController.Instance.Buy("Props_Clear", temp_cost);
             props_clearCount = props_clearCount + temp_num;
             coin = coin - temp_cost;
             PlayerPrefs.SetInt(Game_Props_ClearCount, props_clearCount);
