@@ -71,7 +71,7 @@ public class LevelDataController : MonoBehaviour
 
 	public void InitGameLevelData()
 	{
-		iTween.Init(base.gameObject);
+		iTween.Init(gameObject);
 		testMesh.text = PlayerPrefsController.Instance.level_Score[GameDataController.Instance.currentGameLevel].ToString();
 		testMesh.Commit();
 		gameLevelData = GameDataController.Instance.gameLevelData[GameDataController.Instance.currentGameLevel];
@@ -134,8 +134,7 @@ public class LevelDataController : MonoBehaviour
 
 	public void AddScore(bool isRemoveBean, int number)
 	{
-		int addedScore = 0;
-		addedScore = ((!isRemoveBean) ? 100 : ((number > 1) ? (100 * (number - 1)) : 100));
+		int addedScore = (!isRemoveBean) ? 100 : ((number > 1) ? (100 * (number - 1)) : 100);
 		score += addedScore;
 		scoreText.text = score.ToString();
 		scoreText.Commit();
@@ -200,7 +199,7 @@ public class LevelDataController : MonoBehaviour
 		iTween.ScaleTo(beanScoreText.gameObject, new Vector3(1f, 1f, 1f), 0.25f);
 		yield return new WaitForSeconds(1f);
 		beanScoreText.renderer.enabled = false;
-		iTween.ValueTo(base.gameObject, iTween.Hash("from", score, "to", finalScore, "time", 1.5f, "onupdate", "AddScoreStep", "oncomplete", "AddScoreCompletion"));
+		iTween.ValueTo(gameObject, iTween.Hash("from", score, "to", finalScore, "time", 1.5f, "onupdate", "AddScoreStep", "oncomplete", "AddScoreCompletion"));
 	}
 
 	private void AddScoreCompletion()
@@ -226,7 +225,7 @@ public class LevelDataController : MonoBehaviour
 	private IEnumerator CutBeanAnimation()
 	{
 		yield return new WaitForSeconds(1.25f);
-		iTween.ValueTo(base.gameObject, iTween.Hash("from", beanCount, "to", 0, "time", 1.5f, "onupdate", "SubBeanCountStep"));
+		iTween.ValueTo(gameObject, iTween.Hash("from", beanCount, "to", 0, "time", 1.5f, "onupdate", "SubBeanCountStep"));
 	}
 
 	private void SubBeanCountStep(float temp_beanCount)
@@ -275,7 +274,7 @@ public class LevelDataController : MonoBehaviour
 		hashtable.Add("easeType", iTween.EaseType.easeInCubic);
 		hashtable.Add("time", 0.3f);
 		hashtable.Add("oncomplete", "ChangeStarScaleYAnimationToBig");
-		hashtable.Add("oncompletetarget", base.gameObject);
+		hashtable.Add("oncompletetarget", gameObject);
 		hashtable.Add("oncompleteparams", temp_gameObject);
 		hashtable.Add("scale", new Vector3(1.4f, 1.1f, 1f));
 		iTween.ScaleTo(temp_gameObject, hashtable);
@@ -287,7 +286,7 @@ public class LevelDataController : MonoBehaviour
 		hashtable.Add("easeType", iTween.EaseType.easeInCubic);
 		hashtable.Add("time", 0.15f);
 		hashtable.Add("oncomplete", "ChangeStarScaleAnimationToNormal");
-		hashtable.Add("oncompletetarget", base.gameObject);
+		hashtable.Add("oncompletetarget", gameObject);
 		hashtable.Add("oncompleteparams", temp_gameObject);
 		hashtable.Add("scale", new Vector3(1.1f, 1.4f, 1f));
 		iTween.ScaleTo(temp_gameObject, hashtable);

@@ -8,6 +8,6 @@ public class Mass : MonoBehaviour
 
 	private void Update()
 	{
-		base.transform.rigidbody.centerOfMass = new Vector3(0f, 0f, 0f);
+		transform.rigidbody.centerOfMass = new Vector3(0f, 0f, 0f);
 	}
 }
